@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Http;
 using System.Threading.Tasks;
 using System.Web;
-using Application.Helpers.Report;
 using Application.Dal.DataModel;
 using BILLING.API.Modules.Accounts.Models;
 using Newtonsoft.Json;
@@ -14,6 +13,8 @@ namespace BILLING.API.Modules.Accounts
     #region Accounts
     public partial class ReportController : ApiController
     {
+        private ApplicationEntities db = new ApplicationEntities();
+
         /// <summary>
         /// Returns the opening balances of six bank accounts as of the date in the route. Each bank
         /// follows the same steps: sum earlier receipts, earlier payments, earlier transfers out

@@ -1,0 +1,6 @@
+namespace BILLING.API.Modules.Accounts.Models
+{
+    public class CashbookPayment
+    {
+    }
+}
