@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# ./run.sh test: set up, build and run the tests. Set-up installs what is missing, starts
+# ./run.sh test: set up, build and run the tests. ./run.sh: set up, build and serve
+# http://127.0.0.1:8080/ until Ctrl-C. Set-up installs what is missing, starts
 # PostgreSQL and creates the role billing, the databases billing and billing_test and their schema.
 set -e
 cd "$(dirname "$0")"
@@ -19,4 +20,11 @@ for database in billing billing_test; do
     fi
 done
 
-dotnet test tests/BILLING.API.Tests
+if [ "$1" = test ]; then
+    exec dotnet test tests/BILLING.API.Tests
+fi
+
+dotnet build src
+fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 &
+trap 'kill $!' EXIT
+nginx -p "$PWD" -c nginx.conf
